@@ -5,6 +5,10 @@ using System.Windows.Forms;
 
 namespace SolteDex.Classi
 {
+    public class CRichiestaDelega
+    {
+    }
+
     public class CRispostaParametriLancio
     {
         public List<CRichiestaDelega> listaRichiesteDelega = new List<CRichiestaDelega>();

@@ -6,6 +6,14 @@ namespace SolteDex.Classi
 
     public enum TipoParametroEnum { normale = 0, file = 10, fileZippato = 20, fileArray = 30 }
 
+    public enum EsitoOperazioneEnum { ok = 0, errore = 10 }
+
+    public enum TipoErroreEnum { nonDefinito = 0 }
+
+    public enum TipoFileFiscaleEnum { nonDefinito = 0, fileCU = 10, file770 = 20, fileLavoriStraordinari = 30, fileModelloA56 = 40 }
+
+    public enum TipoFileF24Enum { Versamenti = 0 }
+
     public enum CEsitoVerificaLicenzaEnum { nonPresente = 0, presente = 1, presenteMaPasswordErrata = 2 }
 
     public enum CRivenditoreEnum

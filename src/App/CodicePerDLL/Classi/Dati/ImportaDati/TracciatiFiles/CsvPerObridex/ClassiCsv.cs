@@ -1,4 +1,5 @@
 using System;
+using SolteDex.Classi.Dati.ImportDati;
 
 
 namespace CodicePerDLL.Classi.Dati.ImportDati.TracciatiFiles.CsvPerObridex

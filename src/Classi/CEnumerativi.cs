@@ -1,0 +1,9 @@
+namespace SolteDex.Classi
+{
+    /// <summary>
+    /// Contenitore degli enumerativi condivisi (importato con using static)
+    /// </summary>
+    public static class CEnumerativi
+    {
+    }
+}
