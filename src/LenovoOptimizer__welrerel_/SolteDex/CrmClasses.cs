@@ -643,6 +643,9 @@ namespace SolteDex.Classi
                     List<CRichiestaWebService.FileParameter> listaFiles = (List<CRichiestaWebService.FileParameter>)param.Value;
                     foreach(FileParameter fileToUpload in listaFiles)
                     {
+                        // ogni file dopo il primo va separato dal precedente con un CRLF
+                        if (fileToUpload != listaFiles[0])
+                            formDataStream.Write(encoding.GetBytes("\r\n"), 0, encoding.GetByteCount("\r\n"));
                         // Add just the first part of this param, since we will write the file data directly to the Stream
                         string header = string.Format("--{0}\r\nContent-Disposition: form-data; name=\"{1}\"; filename=\"{2}\"\r\nContent-Type: {3}\r\n\r\n",
                             boundary,
