@@ -10,9 +10,9 @@ namespace SolteDex.Classi
     /// </summary>
     public class CGestoreLicenze
     {
-        public string codiceLicenza { get; set; }
-        public string passwordLicenza { get; set; }
-        public bool attivaGestioneLicenze { get; set; }
+        private readonly string codiceLicenza;
+        private readonly string passwordLicenza;
+        private readonly bool attivaGestioneLicenze;
 
         /// <summary>
         /// Dati della licenza letti dal crm, vuoti finché la verifica non va a buon fine

@@ -22,9 +22,7 @@ namespace SolteDex.Classi
         /// </summary>
         public static string GetPercorsoTemporaneo()
         {
-            string resp = Path.GetTempPath();
-            Directory.CreateDirectory(resp);
-            return resp;
+            return Path.GetTempPath();
         }
 
         /// <summary>
