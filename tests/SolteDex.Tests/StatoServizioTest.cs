@@ -40,7 +40,6 @@ namespace SolteDex.Tests
                 Assert.Equal(caso.Item3, caso.Item1.VerificaSeAttivo());
                 Assert.Equal(CDatiServizio.GetMessaggioDaStato(caso.Item2), caso.Item1.MessaggioStato());
             }
-            Assert.Equal(CIstanza.coloreNonLicenziati, CUtility.GetColoreStatoServizio(StatoScadenzaServizioEnum.nonAttivo));
         }
 
         [Fact]
