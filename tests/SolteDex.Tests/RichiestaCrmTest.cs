@@ -10,10 +10,8 @@ namespace SolteDex.Tests
         [Fact]
         public void UrlCompleto_IndirizzoDelCrmConQueryString()
         {
-            try
+            using (new CCrmDiProva("http://127.0.0.1:8089"))
             {
-                CIstanza.modalitaDebug = true;
-                CIstanza.urlWebServiceDebug = "http://127.0.0.1:8089";
                 CRichiestaWebService richiesta = new CRichiestaWebService(CRichiestaWebService.C_SERVIZIO_GET_LISTINI);
                 richiesta.AggiungiParametro("whois", "caronte").AggiungiParametro("nome", "Città & co");
                 Assert.Equal("http://127.0.0.1:8089/api/listini.php?whois=caronte&nome=Citt%c3%a0+%26+co", richiesta.urlCompleto);
@@ -22,11 +20,6 @@ namespace SolteDex.Tests
                 Assert.Equal("http://sviluppo.crm.example/servizi", CRichiestaWebService.GetPathCrm());
                 CIstanza.modalitaDebug = false;
                 Assert.Equal("https://servizi.crm.example", CRichiestaWebService.GetPathCrm());
-            }
-            finally
-            {
-                CIstanza.modalitaDebug = false;
-                CIstanza.urlWebServiceDebug = "";
             }
         }
 
