@@ -123,11 +123,11 @@ namespace SolteDex.Tests
             Assert.Equal("GET", metodo);
             Assert.Equal("/api/listini.php?whois=caronte", percorsoEQuery);
 
-            Assert.Equal("{\"return\":1}", await richiesta.PostJSONAsync("{\"cod_cliente\":\"000123\"}"));
+            Assert.Equal("{\"return\":1}", await richiesta.PostJSONAsync("{\"cod_cliente\":\"000123\",\"comune\":\"Forlì\"}"));
             Assert.Equal("POST", metodo);
             Assert.Equal("/api/listini.php", percorsoEQuery);
             Assert.Equal("application/json", contentType);
-            Assert.Equal("{\"cod_cliente\":\"000123\"}", Encoding.ASCII.GetString(corpo));
+            Assert.Equal("{\"cod_cliente\":\"000123\",\"comune\":\"Forlì\"}", Encoding.UTF8.GetString(corpo));
         }
 
         [Fact]

@@ -581,9 +581,9 @@ namespace SolteDex.Classi
             request.UserAgent = userAgent;
             request.CookieContainer = new System.Net.CookieContainer();
             // We need to count how many bytes we're sending. 
-            request.ContentLength = datiJSON.Length;
+            request.ContentLength = System.Text.Encoding.UTF8.GetByteCount(datiJSON);
 
-            System.IO.StreamWriter swJSON = new System.IO.StreamWriter(request.GetRequestStream(), System.Text.Encoding.ASCII);
+            System.IO.StreamWriter swJSON = new System.IO.StreamWriter(request.GetRequestStream(), new System.Text.UTF8Encoding(false));
             swJSON.Write(datiJSON);
             swJSON.Close();
 
