@@ -134,6 +134,14 @@ namespace SolteDex.Tests
         }
 
         [Fact]
+        public async Task PostAsync_ErroreHttpFuoriDalDebug()
+        {
+            CRichiestaWebService richiesta = new CRichiestaWebService("/api/sconosciuto.php");
+            CIstanza.modalitaDebug = false;
+            await Assert.ThrowsAsync<WebException>(() => richiesta.PostAsync());
+        }
+
+        [Fact]
         public async Task InserimentoClienteDemo_Rifiutato()
         {
             CConfigurazioneProfilo profilo = new CConfigurazioneProfilo { ragsoc_fatturazione = "Studio Rossi", cf_piva_fatturazione = "01234567890", email_fatturazione = "studio@example.it" };

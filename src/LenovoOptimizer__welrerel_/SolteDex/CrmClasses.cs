@@ -556,12 +556,10 @@ namespace SolteDex.Classi
             {
                 response = await request.GetResponseAsync() as System.Net.HttpWebResponse;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                if (CIstanza.modalitaDebug)
-                {
-                    throw ex;
-                }
+                // anche fuori dal debug l'errore va al chiamante: una risposta nulla non si può leggere
+                throw;
             }
             return response;
         }
