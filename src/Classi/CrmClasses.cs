@@ -435,21 +435,21 @@ namespace SolteDex.Classi
                 // carica un file zippando il contenuto
                 if(par.tipo == TipoParametroEnum.fileZippato)
                 {
-                    string fileZippato = CUtility.GetPercorsoTemporaneo();
-                    string sourceFilePath = System.IO.Path.Combine(fileZippato, "richiestaHelp_" + DateTime.Now.ToString("yyyyMMddhhmmss") + ".zip");
+                    string cartellaTemporanea = CUtility.GetPercorsoTemporaneo();
+                    string percorsoFileZippato = System.IO.Path.Combine(cartellaTemporanea, "richiestaHelp_" + DateTime.Now.ToString("yyyyMMddhhmmss") + ".zip");
                     string filePath = par.valore as string;
-                    using (System.IO.FileStream zipFile = new System.IO.FileStream(System.IO.Path.Combine(new string[] { sourceFilePath }), System.IO.FileMode.CreateNew))
+                    using (System.IO.FileStream zipFile = new System.IO.FileStream(System.IO.Path.Combine(new string[] { percorsoFileZippato }), System.IO.FileMode.CreateNew))
                     {
                         using (System.IO.Compression.ZipArchive archive = new System.IO.Compression.ZipArchive(zipFile, System.IO.Compression.ZipArchiveMode.Create, true))
                         {
                             System.IO.Compression.ZipFileExtensions.CreateEntryFromFile(archive, filePath, "ObridexWebScraper.log", System.IO.Compression.CompressionLevel.Fastest);
                         }
                     }
-                    System.IO.FileStream fileStream = new System.IO.FileStream(sourceFilePath, System.IO.FileMode.Open, System.IO.FileAccess.Read);
+                    System.IO.FileStream fileStream = new System.IO.FileStream(percorsoFileZippato, System.IO.FileMode.Open, System.IO.FileAccess.Read);
                     byte[] bytes = new byte[fileStream.Length];
                     fileStream.Read(bytes, 0, (int)bytes.Length);
                     fileStream.Close();
-                    postParameters.Add(par.chiave, new FileParameter(bytes, System.IO.Path.GetFileName(sourceFilePath)));
+                    postParameters.Add(par.chiave, new FileParameter(bytes, System.IO.Path.GetFileName(percorsoFileZippato)));
                 }
                 else
                 if (par.tipo == TipoParametroEnum.file)
@@ -684,10 +684,10 @@ namespace SolteDex.Classi
         public static string UploadFilesToRemoteUrl(string url, string[] files, System.Collections.Specialized.NameValueCollection formFields = null)
         {
             string boundary = "----------------------------" + DateTime.Now.Ticks.ToString("x");
-            System.Net.HttpWebRequest httpWebRequest2 = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(url);
-            httpWebRequest2.ContentType = "multipart/form-data; boundary=" + boundary;
-            httpWebRequest2.Method = "POST";
-            httpWebRequest2.KeepAlive = true;
+            System.Net.HttpWebRequest httpWebRequest = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(url);
+            httpWebRequest.ContentType = "multipart/form-data; boundary=" + boundary;
+            httpWebRequest.Method = "POST";
+            httpWebRequest.KeepAlive = true;
 
             Stream memStream = new System.IO.MemoryStream();
 
@@ -729,10 +729,10 @@ namespace SolteDex.Classi
             }
 
             memStream.Write(endBoundaryBytes, 0, endBoundaryBytes.Length);
-            httpWebRequest2.ContentLength = memStream.Length;
+            httpWebRequest.ContentLength = memStream.Length;
 
 
-            using (System.IO.Stream requestStream = httpWebRequest2.GetRequestStream())
+            using (System.IO.Stream requestStream = httpWebRequest.GetRequestStream())
             {
                 memStream.Position = 0;
                 byte[] tempBuffer = new byte[memStream.Length];
@@ -741,12 +741,12 @@ namespace SolteDex.Classi
                 requestStream.Write(tempBuffer, 0, tempBuffer.Length);
             }
 
-            using (System.Net.WebResponse webResponse = httpWebRequest2.GetResponse())
+            using (System.Net.WebResponse webResponse = httpWebRequest.GetResponse())
             {
-                System.IO.Stream stream2 = webResponse.GetResponseStream();
-                System.IO.StreamReader reader2 = new System.IO.StreamReader(stream2);
+                System.IO.Stream stream = webResponse.GetResponseStream();
+                System.IO.StreamReader reader = new System.IO.StreamReader(stream);
 
-                return reader2.ReadToEnd();
+                return reader.ReadToEnd();
             }
         }
 
