@@ -438,7 +438,7 @@ namespace SolteDex.Classi
                     string cartellaTemporanea = CUtility.GetPercorsoTemporaneo();
                     string percorsoFileZippato = System.IO.Path.Combine(cartellaTemporanea, "richiestaHelp_" + DateTime.Now.ToString("yyyyMMddhhmmss") + ".zip");
                     string filePath = par.valore as string;
-                    using (System.IO.FileStream zipFile = new System.IO.FileStream(System.IO.Path.Combine(new string[] { percorsoFileZippato }), System.IO.FileMode.CreateNew))
+                    using (System.IO.FileStream zipFile = new System.IO.FileStream(percorsoFileZippato, System.IO.FileMode.CreateNew))
                     {
                         using (System.IO.Compression.ZipArchive archive = new System.IO.Compression.ZipArchive(zipFile, System.IO.Compression.ZipArchiveMode.Create, true))
                         {
@@ -447,7 +447,7 @@ namespace SolteDex.Classi
                     }
                     System.IO.FileStream fileStream = new System.IO.FileStream(percorsoFileZippato, System.IO.FileMode.Open, System.IO.FileAccess.Read);
                     byte[] bytes = new byte[fileStream.Length];
-                    fileStream.Read(bytes, 0, (int)bytes.Length);
+                    fileStream.Read(bytes, 0, bytes.Length);
                     fileStream.Close();
                     postParameters.Add(par.chiave, new FileParameter(bytes, System.IO.Path.GetFileName(percorsoFileZippato)));
                 }
@@ -456,7 +456,7 @@ namespace SolteDex.Classi
                 {
                     System.IO.FileStream fileStream = new System.IO.FileStream(par.valore as string, System.IO.FileMode.Open, System.IO.FileAccess.Read);
                     byte[] bytes = new byte[fileStream.Length];
-                    fileStream.Read(bytes, 0, (int)bytes.Length);
+                    fileStream.Read(bytes, 0, bytes.Length);
                     fileStream.Close();
                     postParameters.Add(par.chiave, new FileParameter(bytes, System.IO.Path.GetFileName(par.valore as string)));
                 }
@@ -468,7 +468,7 @@ namespace SolteDex.Classi
                     {
                         System.IO.FileStream fileStream = new System.IO.FileStream(nomeFile, System.IO.FileMode.Open, System.IO.FileAccess.Read);
                         byte[] bytes = new byte[fileStream.Length];
-                        fileStream.Read(bytes, 0, (int)bytes.Length);
+                        fileStream.Read(bytes, 0, bytes.Length);
                         fileStream.Close();
                         listaParametri.Add(new FileParameter(bytes, System.IO.Path.GetFileName(nomeFile)));
                     }
@@ -843,11 +843,11 @@ namespace SolteDex.Classi
                     servizio.nome = item.Value.Nome;
                     //il campo DESCR del servizio combacia con il NOME del servizio
                     servizio.descr = servizio.nome;
-                    servizio.ha_gestione_condomini = item.Value.Condomini == "1" ? true : false;
-                    servizio.ha_gestione_fiscali = item.Value.Fiscali == "1" ? true : false;
-                    servizio.ha_gestione_ratei = item.Value.Rateo == "1" ? true : false;
-                    if (servizio.codice == "CAR")
-                        servizio.varianti = item.Value.Varianti.ToList<CServizioCrmVariante>();
+                    servizio.ha_gestione_condomini = item.Value.Condomini == "1";
+                    servizio.ha_gestione_fiscali = item.Value.Fiscali == "1";
+                    servizio.ha_gestione_ratei = item.Value.Rateo == "1";
+                    if (servizio.codice == CIstanza.CODICE_SERVIZIO_CARONTE)
+                        servizio.varianti = item.Value.Varianti.ToList();
                     else
                         servizio.varianti = item.Value.Varianti.Where(v => !v.CodiceVariante.Contains("DEMO")).ToList();
                     CIstanza.serviziCrm.Add(servizio);
