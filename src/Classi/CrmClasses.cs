@@ -551,17 +551,8 @@ namespace SolteDex.Classi
                 requestStream.Write(formData, 0, formData.Length);
                 requestStream.Close();
             }
-            System.Net.HttpWebResponse response = null;
-            try
-            {
-                response = await request.GetResponseAsync() as System.Net.HttpWebResponse;
-            }
-            catch (Exception)
-            {
-                // anche fuori dal debug l'errore va al chiamante: una risposta nulla non si può leggere
-                throw;
-            }
-            return response;
+            // anche fuori dal debug l'errore va al chiamante: una risposta nulla non si può leggere
+            return await request.GetResponseAsync() as System.Net.HttpWebResponse;
         }
 
         //---------------------------------------------------------------
