@@ -63,10 +63,10 @@ namespace SolteDex.Classi
         public Color getColoreSfondoServizio(CConfigurazioneProfilo pProfilo)
         {
             Color resp = Color.White;
-            CDatiServizio servizioCaronte = pProfilo.gestoreLicenza.datiLicenza.lstServizi.Where(x => x.codiceServizio == this.codice).FirstOrDefault();
-            if (servizioCaronte != null)
+            CDatiServizio datiServizio = pProfilo.gestoreLicenza.datiLicenza.lstServizi.Where(x => x.codiceServizio == this.codice).FirstOrDefault();
+            if (datiServizio != null)
             {
-                StatoScadenzaServizioEnum stato = servizioCaronte.getStato();
+                StatoScadenzaServizioEnum stato = datiServizio.getStato();
                 resp = CUtility.GetColoreStatoServizio(stato);
             }
             else

@@ -122,10 +122,10 @@ namespace SolteDex.Classi
             resp.codiceCatastale = "";
             resp.popolazione = 0;
             resp.cap = new List<string>();
-            CCodiceNome cl = new CCodiceNome() { codice = "", nome = "" };
-            resp.zona = cl;
-            resp.regione = cl;
-            resp.provincia = cl;
+            CCodiceNome codiceNomeVuoto = new CCodiceNome() { codice = "", nome = "" };
+            resp.zona = codiceNomeVuoto;
+            resp.regione = codiceNomeVuoto;
+            resp.provincia = codiceNomeVuoto;
             return resp;
         }
 
@@ -148,9 +148,9 @@ namespace SolteDex.Classi
             if (pComune != null)
             {
                 nomeComune = pComune.nome;
-                List<CComune_Italia> lst2 = new List<CComune_Italia>();
-                lst2.Add(pComune);
-                pCombo.DataSource = new BindingSource(lst2, null);
+                List<CComune_Italia> listaComune = new List<CComune_Italia>();
+                listaComune.Add(pComune);
+                pCombo.DataSource = new BindingSource(listaComune, null);
             }
             else
             {
@@ -171,8 +171,8 @@ namespace SolteDex.Classi
             string resp = "";
             if (pNomeComune != null)
             {
-                CComune_Italia rResp = comuniItalia.Where(x => x.nome.ToUpper() == pNomeComune.ToUpper()).FirstOrDefault();
-                if (rResp != null) resp = rResp.codiceCatastale;
+                CComune_Italia comune = comuniItalia.Where(x => x.nome.ToUpper() == pNomeComune.ToUpper()).FirstOrDefault();
+                if (comune != null) resp = comune.codiceCatastale;
             }
             return resp;
         }
