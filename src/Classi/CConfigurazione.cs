@@ -95,7 +95,7 @@ namespace SolteDex.Classi
                     if (prof.gestoreLicenza == null)
                     {
                         prof.gestoreLicenza = new CGestoreLicenze(prof.codice_licenza, prof.password_licenza, CIstanza.attivaGestioneLicenze);
-                    };
+                    }
                     if (!prof.gestoreLicenza.datiLicenza.datiLicenzaCaricati | pForzaRicaricaDati)
                     {
                         var t = prof.gestoreLicenza.infoLicenza(true, true);

@@ -56,13 +56,7 @@ namespace SolteDex.Classi
 
         public static bool EsecuzioneInRelease()
         {
-            bool resp = false;
-            if (IsDebugging)
-            {
-                resp = true;
-            }
-            resp = modalitaDebug;
-            return !resp;
+            return !modalitaDebug;
         }
         public static string GetUnixTime()
         {
@@ -194,7 +188,7 @@ namespace SolteDex.Classi
         public static bool applicazioneInChiusura = false;
 
         public static string nomeProdotto = "Caronte";
-        #endregion pParametri di stato dell'applicazione
+        #endregion Parametri di stato dell'applicazione
 
     }
 }
