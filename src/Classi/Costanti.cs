@@ -56,7 +56,7 @@ namespace SolteDex.Classi
 
         public static bool EsecuzioneInRelease()
         {
-            return !modalitaDebug;
+            return !(IsDebugging || modalitaDebug);
         }
         public static string GetUnixTime()
         {

@@ -54,10 +54,14 @@ namespace SolteDex.Tests
                 Assert.True(CIstanza.EsecuzioneInRelease());
                 CIstanza.modalitaDebug = true;
                 Assert.False(CIstanza.EsecuzioneInRelease());
+                CIstanza.modalitaDebug = false;
+                CIstanza.IsDebugging = true;
+                Assert.False(CIstanza.EsecuzioneInRelease());
             }
             finally
             {
                 CIstanza.modalitaDebug = false;
+                CIstanza.IsDebugging = false;
             }
         }
     }
