@@ -14,6 +14,7 @@ namespace SolteDex.Tests
             Assert.Equal(2.74, CServizioListino.CalcolaRateo(100, new DateTime(2026, 3, 1), new DateTime(2026, 3, 11)));
             DateTime primoDicembre = new DateTime(DateTime.Now.Year, 12, 1);
             Assert.Equal(30, CServizioListino.CalcolaRateo(365, primoDicembre));
+            Assert.Equal(1, CServizioListino.CalcolaRateo(365, null, DateTime.Today.AddDays(1)));
         }
 
         [Fact]

@@ -39,7 +39,7 @@ namespace SolteDex.Classi
         {
             DateTime defaultData = new DateTime(DateTime.Now.Year, 12, 31);
             DateTime dataFinale = pAllaData ?? defaultData;
-            DateTime dataIniziale = pDallaData ?? DateTime.Now;
+            DateTime dataIniziale = pDallaData ?? DateTime.Today;
 
             var risultato = pImporto / 365 * (dataFinale - dataIniziale).Days;
             risultato = Math.Round(risultato, 2);
