@@ -512,7 +512,8 @@ namespace SolteDex.Classi
         public async System.Threading.Tasks.Task<string> PostJSONAsync(string datiJSON)
         {
             string postURL = urlBase + nomeWebService;
-            return this.PostAPI(postURL, datiJSON, "Someone", "application/json");
+            // la chiamata sincrona va fuori dal thread chiamante, per non bloccare l'interfaccia
+            return await System.Threading.Tasks.Task.Run(() => this.PostAPI(postURL, datiJSON, "Someone", "application/json"));
         }
 
         //---------------------------------------------------------------

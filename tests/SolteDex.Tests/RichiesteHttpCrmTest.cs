@@ -7,6 +7,7 @@ using System.Linq;
 using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Threading.Tasks;
 using SolteDex.Classi;
 using Xunit;
@@ -21,6 +22,8 @@ namespace SolteDex.Tests
         private readonly HttpListener listener = new HttpListener();
         private readonly CCrmDiProva crm;
         private readonly List<string> fileTemporanei = new List<string>();
+        // finché non è impostato l'ascoltatore trattiene la risposta (al più 10 secondi)
+        private readonly ManualResetEventSlim rilascioRisposta = new ManualResetEventSlim(true);
 
         public RichiesteHttpCrmTest()
         {
@@ -38,6 +41,7 @@ namespace SolteDex.Tests
                     percorsoEQuery = contesto.Request.Url.PathAndQuery;
                     contentType = contesto.Request.ContentType;
                     corpo = ricevuto.ToArray();
+                    rilascioRisposta.Wait(10000);
                     byte[] risposta = Encoding.UTF8.GetBytes("{\"return\":1}");
                     contesto.Response.OutputStream.Write(risposta, 0, risposta.Length);
                     contesto.Response.Close();
@@ -123,7 +127,11 @@ namespace SolteDex.Tests
             Assert.Equal("GET", metodo);
             Assert.Equal("/api/listini.php?whois=caronte", percorsoEQuery);
 
-            Assert.Equal("{\"return\":1}", await richiesta.PostJSONAsync("{\"cod_cliente\":\"000123\",\"comune\":\"Forlì\"}"));
+            rilascioRisposta.Reset();
+            Task<string> invio = richiesta.PostJSONAsync("{\"cod_cliente\":\"000123\",\"comune\":\"Forlì\"}");
+            Assert.False(invio.IsCompleted);
+            rilascioRisposta.Set();
+            Assert.Equal("{\"return\":1}", await invio);
             Assert.Equal("POST", metodo);
             Assert.Equal("/api/listini.php", percorsoEQuery);
             Assert.Equal("application/json", contentType);
