@@ -30,14 +30,14 @@ namespace SolteDex.Tests
             var righe = Genera(new List<CCondominio>
             {
                 new CCondominio { codice = "C1", nome = "Condominio Aurora", c_fisc = "80012345678", comune = "Siena", codice_catastale_comune = "I726" },
-                new CCondominio { codice = "C2", nome = "Condominio Borea" },
+                new CCondominio { codice = "C2", nome = "Condominio \"Borea\"; scala B" },
             });
             Assert.Equal(3, righe.Length);
             Assert.StartsWith("CODICE;NOME;C_FISC;INDIRIZZO;CIVICO;CAP;COMUNE;PROVINCIA;IBAN1;SIA;CUC;IBAN2;SIA;CUC;", righe[0]);
             Assert.Equal(20, righe[0].Split(';').Length);
             Assert.DoesNotContain("I726", righe[1]);
             Assert.Equal("C1;Condominio Aurora;80012345678;;;;Siena;;;;;;;;;;;;;", righe[1]);
-            Assert.StartsWith("C2;Condominio Borea;;", righe[2]);
+            Assert.StartsWith("C2;\"Condominio \"\"Borea\"\"; scala B\";;", righe[2]);
         }
 
         [Fact]

@@ -16,7 +16,9 @@ namespace CodicePerDLL.Classi.Dati.ImportDati.TracciatiFiles
             righe.Add(string.Join(pSeparatore, pProprieta.Select(p => p.titolo)));
             foreach (T oggetto in pListaOggetti)
             {
-                righe.Add(string.Join(pSeparatore, pProprieta.Select(p => p.property.GetValue(oggetto)?.ToString() ?? "")));
+                righe.Add(string.Join(pSeparatore, pProprieta.Select(p => p.property.GetValue(oggetto)?.ToString() ?? "")
+                    // un valore con separatore, virgolette o a capo va tra virgolette, con le virgolette raddoppiate
+                    .Select(v => v.Contains(pSeparatore) || v.IndexOfAny(new[] { '"', '\r', '\n' }) >= 0 ? "\"" + v.Replace("\"", "\"\"") + "\"" : v)));
             }
             File.WriteAllLines(pPercorsoFile, righe);
         }
